@@ -1,0 +1,10 @@
+using System.Windows.Forms;
+
+
+
+namespace MelneVia
+{
+    class CompareMS_KBs
+    {
+    }
+}

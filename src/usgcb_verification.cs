@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+using Microsoft.Win32;
+using System.Management;
+
+namespace MelneVia
+{
+    class usgcb_verification
+    {
+        private RegistryReadWrite regReadWrite = new RegistryReadWrite();
+
+        /// <summary>
+        /// Reads the tab-separated baseline file found under the install path held in the registry.
+        /// Lines whose seventh column is "(Not Applicable)" are skipped. For every other line, the
+        /// fourteenth column is passed on as a registry path.
+        /// </summary>
+        public void verifyUSGCB()
+        {
+            RegistryReadWrite regReadWriteAssignment = new RegistryReadWrite();
+            System.IO.StreamReader usgcbTxtFile = new System.IO.StreamReader(regReadWrite.getRegistryKey() + ("\\" +
+                "Settings\\msp_USGCB.txt"));
+            while (usgcbTxtFile.EndOfStream != true)
+            {
+                String[] strLineArray = usgcbTxtFile.ReadLine().Split('\t');
+                if (strLineArray[6] != "(Not Applicable)")
+                {
+                    String regPath = strLineArray[13];
+                    regReadWriteAssignment.getRegistryKeyUSGBC(regPath);
+                }
+            }
+        }
+    }
+}
