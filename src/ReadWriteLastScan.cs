@@ -77,7 +77,7 @@ namespace MelneVia
             {
                 // CreateSubKey opens the key when it already exists, so each scan overwrites the
                 // previous value. Writing under HKLM needs administrator rights.
-                Registry.LocalMachine.OpenSubKey("SOFTWARE", true).CreateSubKey(@"PelreRenPro_MSP\MSP_Server",
+                Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Wow6432Node").CreateSubKey(@"PelreRenPro_MSP\MSP_Server",
                 RegistryKeyPermissionCheck.ReadWriteSubTree)
                 .SetValue("MSP_LAST_SCAN", lastTimeScanned);
             }

@@ -59,7 +59,7 @@ namespace MelneVia
             {
                 // Always stores the fixed default folder, replacing any location set through
                 // updateWriteKey.
-                Registry.LocalMachine.OpenSubKey("SOFTWARE", true).CreateSubKey(@"PelreRenPro_MSP\MSP_Server",
+                Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Wow6432Node").CreateSubKey(@"PelreRenPro_MSP\MSP_Server",
                 RegistryKeyPermissionCheck.ReadWriteSubTree)
                 .SetValue("MSP_LOG", @"C:\HIPAA_IT_TOOL");
             } catch
@@ -78,7 +78,7 @@ namespace MelneVia
         {
             try
             {
-                Registry.LocalMachine.OpenSubKey("SOFTWARE", true).CreateSubKey(@"PelreRenPro_MSP\MSP_Server",
+                Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Wow6432Node").CreateSubKey(@"PelreRenPro_MSP\MSP_Server",
                 RegistryKeyPermissionCheck.ReadWriteSubTree)
                 .SetValue("MSP_LOG", modifiedLogDirectory);
             }catch

@@ -26,7 +26,7 @@ namespace MelneVia
         /// US Letter (612 x 792 points) with 55-point margins on all sides. AddPageNumbers stamps
         /// its header and footer into this margin band.
         /// </summary>
-        private Document doc = new Document(PageSize.LETTER, 55f, 55f, 55f, 55f);
+        private Document doc = new Document(PageSize.Letter, 55f, 55f, 55f, 55f);
         private EncryptDecrypt encyptDecrypt = new EncryptDecrypt();
         private string pdfFile = "";
         #endregion
@@ -102,16 +102,16 @@ namespace MelneVia
             string FONT_STYLE = "Arial";
             iTextSharp.text.Font headingSmallGREEN = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 15, iTextSharp.text.Font.BOLD, GREEN_COLOR);
             iTextSharp.text.Font calloutGREEN = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 12, iTextSharp.text.Font.BOLDITALIC, GREEN_COLOR);
-            iTextSharp.text.Font headerReport_Date = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 28, iTextSharp.text.Font.BOLD, iTextSharp.text.BaseColor.BLACK);
+            iTextSharp.text.Font headerReport_Date = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 28, iTextSharp.text.Font.BOLD, iTextSharp.text.BaseColor.Black);
             iTextSharp.text.Font headerH1 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 20, iTextSharp.text.Font.BOLD, BLUE_COLOR);
-            iTextSharp.text.Font headerH2 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 11, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
-            iTextSharp.text.Font headerH3 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
-            iTextSharp.text.Font copyText = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
-            iTextSharp.text.Font copyTextR = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.RED);
-            iTextSharp.text.Font copyText2 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
-            iTextSharp.text.Font copyText2C = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 8, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
-            iTextSharp.text.Font creditText = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.ITALIC, iTextSharp.text.BaseColor.BLACK);
-            iTextSharp.text.Font headerNorm = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 16, iTextSharp.text.Font.BOLD, iTextSharp.text.BaseColor.BLACK);
+            iTextSharp.text.Font headerH2 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 11, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
+            iTextSharp.text.Font headerH3 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
+            iTextSharp.text.Font copyText = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
+            iTextSharp.text.Font copyTextR = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Red);
+            iTextSharp.text.Font copyText2 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
+            iTextSharp.text.Font copyText2C = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 8, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
+            iTextSharp.text.Font creditText = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.ITALIC, iTextSharp.text.BaseColor.Black);
+            iTextSharp.text.Font headerNorm = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 16, iTextSharp.text.Font.BOLD, iTextSharp.text.BaseColor.Black);
 
 
             Paragraph headerH2_P = new Paragraph("\r\n", headerReport_Date);
@@ -387,15 +387,15 @@ namespace MelneVia
             string FONT_STYLE = "Arial";
             iTextSharp.text.Font headingSmallGREEN = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 15, iTextSharp.text.Font.BOLD, GREEN_COLOR);
             iTextSharp.text.Font calloutGREEN = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 12, iTextSharp.text.Font.BOLDITALIC, GREEN_COLOR);
-            iTextSharp.text.Font headerReport = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 28, iTextSharp.text.Font.BOLD, iTextSharp.text.BaseColor.BLACK);
+            iTextSharp.text.Font headerReport = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 28, iTextSharp.text.Font.BOLD, iTextSharp.text.BaseColor.Black);
             iTextSharp.text.Font headerH1 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 20, iTextSharp.text.Font.BOLD, BLUE_COLOR);
-            iTextSharp.text.Font headerH2 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 11, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
-            iTextSharp.text.Font headerH3 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
-            iTextSharp.text.Font copyText = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
-            iTextSharp.text.Font copyText2 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
-            iTextSharp.text.Font copyText2C = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 8, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
-            iTextSharp.text.Font creditText = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.ITALIC, iTextSharp.text.BaseColor.BLACK);
-            iTextSharp.text.Font headerNorm = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 16, iTextSharp.text.Font.BOLD, iTextSharp.text.BaseColor.BLACK);
+            iTextSharp.text.Font headerH2 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 11, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
+            iTextSharp.text.Font headerH3 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
+            iTextSharp.text.Font copyText = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
+            iTextSharp.text.Font copyText2 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
+            iTextSharp.text.Font copyText2C = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 8, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
+            iTextSharp.text.Font creditText = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.ITALIC, iTextSharp.text.BaseColor.Black);
+            iTextSharp.text.Font headerNorm = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 16, iTextSharp.text.Font.BOLD, iTextSharp.text.BaseColor.Black);
 
             if (indent)
             {
@@ -486,7 +486,7 @@ namespace MelneVia
             // the source file is only overwritten once stamping is complete.
             byte[] bytes = System.IO.File.ReadAllBytes(pdfFile);
 
-            iTextSharp.text.Font FOOTER_FONT_STYLE = iTextSharp.text.FontFactory.GetFont("Arial", 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.GRAY);
+            iTextSharp.text.Font FOOTER_FONT_STYLE = iTextSharp.text.FontFactory.GetFont("Arial", 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Gray);
 
             using (var ms = new MemoryStream())
             {

@@ -454,7 +454,7 @@ namespace MelneVia
             
             //
             //Read file content.
-            string reportHeader = MelneVia.Properties.Resources.Compliance_Head;
+            Bitmap reportHeader = MelneVia.Properties.Resources.Compliance_Head;
             
             // The score card must already exist under the MSP_LOG folder. ReadAllText throws if it
             // is missing, and this happens before any PDF file is created.
@@ -468,7 +468,7 @@ namespace MelneVia
 
             //
             //Create new document
-            iTextSharp.text.Document doc = new iTextSharp.text.Document(iTextSharp.text.PageSize.LETTER, 55, 55, 55, 55);
+            iTextSharp.text.Document doc = new iTextSharp.text.Document(iTextSharp.text.PageSize.Letter, 55, 55, 55, 55);
             string lang_docName;
             if (this.IsLicensed)
             {
@@ -501,15 +501,15 @@ namespace MelneVia
             string lang_FontName = "Arial";
             Font heading_Level1 = FontFactory.GetFont(lang_FontName, 15, Font.BOLD, headerColor);
             Font heading_Level1b = FontFactory.GetFont(lang_FontName, 12, Font.BOLDITALIC, headerColor);
-            Font contentTextLevel1_Title = FontFactory.GetFont(lang_FontName, 28, Font.BOLD, BaseColor.BLACK);
+            Font contentTextLevel1_Title = FontFactory.GetFont(lang_FontName, 28, Font.BOLD, BaseColor.Black);
             Font contentTextLevel1_SubTitle = FontFactory.GetFont(lang_FontName, 20, Font.BOLD, seconarydHeaderColor);
-            Font contentTextLevel1 = FontFactory.GetFont(lang_FontName, 11, Font.NORMAL, BaseColor.BLACK);
-            Font contentTextLevel1b = FontFactory.GetFont(lang_FontName, 10, Font.NORMAL, BaseColor.BLACK);
-            Font contentTextLevel1c = FontFactory.GetFont(lang_FontName, 10, Font.NORMAL, BaseColor.BLACK);
-            Font contentTextLevel1d = FontFactory.GetFont(lang_FontName, 9, Font.NORMAL, BaseColor.BLACK);
-            Font contentTextLevel1e = FontFactory.GetFont(lang_FontName, 8, Font.NORMAL, BaseColor.BLACK);
-            Font contentTableHeading = FontFactory.GetFont(lang_FontName, 10, Font.ITALIC, BaseColor.BLACK);
-            Font contentFindingsTitle = FontFactory.GetFont(lang_FontName, 16, Font.BOLD, BaseColor.BLACK);
+            Font contentTextLevel1 = FontFactory.GetFont(lang_FontName, 11, Font.NORMAL, BaseColor.Black);
+            Font contentTextLevel1b = FontFactory.GetFont(lang_FontName, 10, Font.NORMAL, BaseColor.Black);
+            Font contentTextLevel1c = FontFactory.GetFont(lang_FontName, 10, Font.NORMAL, BaseColor.Black);
+            Font contentTextLevel1d = FontFactory.GetFont(lang_FontName, 9, Font.NORMAL, BaseColor.Black);
+            Font contentTextLevel1e = FontFactory.GetFont(lang_FontName, 8, Font.NORMAL, BaseColor.Black);
+            Font contentTableHeading = FontFactory.GetFont(lang_FontName, 10, Font.ITALIC, BaseColor.Black);
+            Font contentFindingsTitle = FontFactory.GetFont(lang_FontName, 16, Font.BOLD, BaseColor.Black);
 
             //Create paragraphs to fill the contents
             Paragraph newLine = new Paragraph("\r\n", contentTextLevel1_Title);
@@ -1728,7 +1728,7 @@ namespace MelneVia
             Byte[] bytes = File.ReadAllBytes(pdfFile);
             iTextSharp.text.Font pageformat = iTextSharp.text.FontFactory.GetFont("Arial", 9,
                 iTextSharp.text.Font.NORMAL,
-                iTextSharp.text.BaseColor.GRAY);
+                iTextSharp.text.BaseColor.Gray);
             using (var ms = new MemoryStream())
             {
                 var reader = new iTextSharp.text.pdf.PdfReader(bytes);

@@ -38,14 +38,14 @@ namespace MelneVia
             PdfWriter writer = PdfWriter.GetInstance(doc, new FileStream(mangPlanPath, FileMode.Create));
             doc.Open();
 
-            Font fontCoverTitle = FontFactory.GetFont("Calibri", 28, Font.BOLD, BaseColor.BLACK);
-            Font fontHeading1 = FontFactory.GetFont("Calibri", 18, Font.BOLD, BaseColor.BLACK);
-            Font fontHeading2 = FontFactory.GetFont("Calibri", 11, Font.NORMAL, BaseColor.BLACK);
-            Font fontReg = FontFactory.GetFont("Calibri", 10, Font.NORMAL, BaseColor.BLACK);
-            Font fontRegBold = FontFactory.GetFont("Calibri", 9, Font.BOLD, BaseColor.BLACK);
-            Font fontReg2 = FontFactory.GetFont("Calibri", 8, Font.NORMAL, BaseColor.BLACK);
-            Font fontTiny = FontFactory.GetFont("Calibri", 16, Font.BOLD, BaseColor.BLACK);
-            Font fontTiny2 = FontFactory.GetFont("Calibri", 8, Font.NORMAL, BaseColor.BLACK);
+            Font fontCoverTitle = FontFactory.GetFont("Calibri", 28, Font.BOLD, BaseColor.Black);
+            Font fontHeading1 = FontFactory.GetFont("Calibri", 18, Font.BOLD, BaseColor.Black);
+            Font fontHeading2 = FontFactory.GetFont("Calibri", 11, Font.NORMAL, BaseColor.Black);
+            Font fontReg = FontFactory.GetFont("Calibri", 10, Font.NORMAL, BaseColor.Black);
+            Font fontRegBold = FontFactory.GetFont("Calibri", 9, Font.BOLD, BaseColor.Black);
+            Font fontReg2 = FontFactory.GetFont("Calibri", 8, Font.NORMAL, BaseColor.Black);
+            Font fontTiny = FontFactory.GetFont("Calibri", 16, Font.BOLD, BaseColor.Black);
+            Font fontTiny2 = FontFactory.GetFont("Calibri", 8, Font.NORMAL, BaseColor.Black);
 
 
             string mangImgPath = "";
@@ -841,7 +841,7 @@ namespace MelneVia
             // The whole file is read into memory first, so the stamped result can be written back
             // over the same path.
             byte[] bytes = File.ReadAllBytes(pdfFile);
-            Font blackFont = FontFactory.GetFont("Calibri", 9, Font.NORMAL, BaseColor.GRAY);
+            Font blackFont = FontFactory.GetFont("Calibri", 9, Font.NORMAL, BaseColor.Gray);
             using (MemoryStream stream = new MemoryStream())
             {
                 PdfReader reader = new PdfReader(bytes);

@@ -34,9 +34,8 @@ namespace MelneVia
             string checkString = string.Empty;
             try
             {
-                // Reads go through the 64-bit view with an explicit Wow6432Node path. Writes go
-                // through Registry.LocalMachine, which a 32-bit process redirects to that same
-                // location.
+                // Reads go through the 64-bit view with an explicit Wow6432Node path, and writes
+                // name that same Wow6432Node path.
                 regKey = regKey.OpenSubKey(@"SOFTWARE\Wow6432Node\PelreRenPro_MSP\MSP_Server");
                 // A missing key or value throws NullReferenceException and goes to the catch.
                 // Values of 5 characters pass the first test but fail the > 5 test, so they are
@@ -50,7 +49,7 @@ namespace MelneVia
             catch (NullReferenceException ne)
             {
 
-                RegistryKey PelreRenKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE", true);
+                RegistryKey PelreRenKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Wow6432Node");
                 // After this write, verify is still false, so the block below writes a second
                 // random value, and that second value is the one kept.
                 PelreRenKey.CreateSubKey(@"PelreRenPro_MSP\MSP_Server", RegistryKeyPermissionCheck.ReadWriteSubTree).SetValue("MSP_PDF", ed.Encrypt(RandomPassword.Generate(8, 10)));
@@ -59,7 +58,7 @@ namespace MelneVia
             if (!verify)
             {
 
-                RegistryKey PelreRenKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE", true);
+                RegistryKey PelreRenKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Wow6432Node");
                 PelreRenKey.CreateSubKey(@"PelreRenPro_MSP\MSP_Server", RegistryKeyPermissionCheck.ReadWriteSubTree).SetValue("MSP_PDF", ed.Encrypt(RandomPassword.Generate(8, 10)));
 
             }
@@ -93,7 +92,7 @@ namespace MelneVia
             {
                 // Create Registry if not found and add the missing value
                 try {
-                    RegistryKey PelreRenKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE", true);
+                    RegistryKey PelreRenKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Wow6432Node");
                     PelreRenKey.CreateSubKey(@"PelreRenPro_MSP\MSP_Server", RegistryKeyPermissionCheck.ReadWriteSubTree).SetValue("MSP_OFFICE_NAME", "");
                     PelreRenKey.CreateSubKey(@"PelreRenPro_MSP\MSP_Server", RegistryKeyPermissionCheck.ReadWriteSubTree).SetValue("MSP_SECURITY_OFFICER", "");
                     PelreRenKey.CreateSubKey(@"PelreRenPro_MSP\MSP_Server", RegistryKeyPermissionCheck.ReadWriteSubTree).SetValue("MSP_OFFICE_ADDRESS", "");
@@ -175,7 +174,7 @@ namespace MelneVia
             try
             {
 
-                RegistryKey checkKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE", true);
+                RegistryKey checkKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Wow6432Node");
                 checkKey.CreateSubKey(@"PelreRenPro_MSP\MSP_Server", RegistryKeyPermissionCheck.ReadWriteSubTree).SetValue(regName, regValue);
             }
             catch

@@ -1,0 +1,44 @@
+using System;
+using System.Windows.Forms;
+
+namespace MelneVia
+{
+    /// <summary>
+    /// Console start: Security.exe [command] [arguments].
+    /// </summary>
+    static class Program
+    {
+        [STAThread]
+        public static void Main(string[] args)
+        {
+            string command = args.Length > 0 ? args[0] : "";
+            RegistryReadWrite regReadWrite = new RegistryReadWrite();
+
+            new Global_Class().writeHeader();
+            if (command == "location")
+            {
+                regReadWrite.updateWriteKey(args[1]);
+            }
+            if (regReadWrite.getRegistryKey() == "")
+            {
+                regReadWrite.writeKey();
+            }
+            new WorkWithRegistry().verifyKeysExist();
+            Console.WriteLine("Last scan: " + new ReadWriteLastScan().getLastScan());
+            string license = new Authenticate_License().isValidLicense("main");
+            string installFolder = regReadWrite.getRegistryKey();
+
+            switch (command)
+            {
+                case "location":
+                    break;
+                case "results":
+                    Application.Run(new ScanResults(args[1], args[2], installFolder, args[3]));
+                    break;
+                default:
+                    Console.WriteLine("Commands: location <folder> | results <ip> <hostName> <mac>");
+                    break;
+            }
+        }
+    }
+}
