@@ -35,8 +35,14 @@ namespace MelneVia
                 case "results":
                     Application.Run(new ScanResults(args[1], args[2], installFolder, args[3]));
                     break;
+                case "reports":
+                    WorkWithRegistry registry = new WorkWithRegistry();
+                    new Report_BuildCompliance().generateComplicaneReport("");
+                    new Report_BuildManagementPlan().generateManagementPlan(registry.readRegistryKeyValues("MSP_IMG_REPORT"), registry.readRegistryKeyValues("MSP_SECURITY_OFFICER"));
+                    new Report_Assets().create_asset_report(license != "false");
+                    break;
                 default:
-                    Console.WriteLine("Commands: location <folder> | results <ip> <hostName> <mac>");
+                    Console.WriteLine("Commands: location <folder> | results <ip> <hostName> <mac> | reports");
                     break;
             }
         }

@@ -89,7 +89,8 @@ namespace MelneVia
 
             // Nothing can be added before doc.Open(). The writer and its stream stay bound to doc
             // until doc.Close().
-            PdfWriter writer = PdfWriter.GetInstance(doc, new FileStream(pdfFile, FileMode.Create));
+            FileStream output = new FileStream(pdfFile, FileMode.Create);
+            PdfWriter writer = PdfWriter.GetInstance(doc, output);
             doc.Open();
 
             BaseColor GREEN_COLOR = new BaseColor(227, 108, 10);
@@ -351,6 +352,7 @@ namespace MelneVia
             // Close flushes and finishes the file. AddPageNumbers must run after this, because it
             // rereads the completed PDF from disk.
             doc.Close();
+            output.Close();
 
             System.Threading.Thread.Sleep(1500);
             // Add Page Numbers to the Created PDF File...                 

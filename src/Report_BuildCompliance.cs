@@ -1639,6 +1639,7 @@ namespace MelneVia
 
             //Flush the out into the document
             doc.Close();
+            output.Close();
 
             //Lets add page numbers
             Thread.Sleep(1500);

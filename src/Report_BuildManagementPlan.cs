@@ -35,7 +35,8 @@ namespace MelneVia
             // A4 is rotated to landscape here. AddPageNumbers places its header and footer text by
             // coordinates that assume this page size.
             Document doc = new Document(PageSize.A4.Rotate(), 30, 30, 42, 35); //left margin, rt margin, top margin, bot margin
-            PdfWriter writer = PdfWriter.GetInstance(doc, new FileStream(mangPlanPath, FileMode.Create));
+            FileStream output = new FileStream(mangPlanPath, FileMode.Create);
+            PdfWriter writer = PdfWriter.GetInstance(doc, output);
             doc.Open();
 
             Font fontCoverTitle = FontFactory.GetFont("Calibri", 28, Font.BOLD, BaseColor.Black);
@@ -791,6 +792,7 @@ namespace MelneVia
 
             //finsh management plan document
             doc.Close();
+            output.Close();
             System.Threading.Thread.Sleep(1500);
             // Headers and page numbers are stamped onto the plain file before encryption, because
             // the stamper reads the file without a password.
