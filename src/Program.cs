@@ -41,8 +41,11 @@ namespace MelneVia
                     new Report_BuildManagementPlan().generateManagementPlan(registry.readRegistryKeyValues("MSP_IMG_REPORT"), registry.readRegistryKeyValues("MSP_SECURITY_OFFICER"));
                     new Report_Assets().create_asset_report(license != "false");
                     break;
+                case "usgcb":
+                    new usgcb_verification().verifyUSGCB();
+                    break;
                 default:
-                    Console.WriteLine("Commands: location <folder> | results <ip> <hostName> <mac> | reports");
+                    Console.WriteLine("Commands: location <folder> | results <ip> <hostName> <mac> | reports | usgcb");
                     break;
             }
         }
