@@ -129,8 +129,9 @@ namespace MelneVia
                 // Parse the file and display each of the nodes.
                 foreach (XmlNode currNode in xmlDoc.SelectNodes("/PelreRenAgent/Processes/l_Processes"))
                 {
-                    // Processes whose CommandLine is "N/A" are left out of the grid.
-                    if (currNode["CommandLine"].InnerText != "N/A")
+                    // Processes whose CommandLine is "NA" (the scan's mark for no command line)
+                    // are left out of the grid.
+                    if (currNode["CommandLine"].InnerText != "NA")
                     {
 
                         string[] commandAttributes = { currNode["ProcessId"].InnerText, currNode["CommandLine"].InnerText };

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Management;
-using System.Management.Instrumentation;
 using System.Windows.Forms;
 using MelneVia;
 using Microsoft.Win32;

@@ -30,7 +30,10 @@ namespace Security.Tests
                 "<PelreRenAgent><UserAccounts>" +
                 "<l_UserAccounts><Name>anna</Name><PasswordExpires>True</PasswordExpires><PasswordRequired>True</PasswordRequired><Lockout>False</Lockout><LocalAccount>True</LocalAccount><Domain>PC1</Domain><FullName>Anna</FullName><Disabled>False</Disabled><LastLogin>03/15/2026 08:00:00</LastLogin></l_UserAccounts>" +
                 "<l_UserAccounts><Name>bob</Name><PasswordExpires>False</PasswordExpires><PasswordRequired>True</PasswordRequired><Lockout>False</Lockout><LocalAccount>True</LocalAccount><Domain>PC1</Domain><FullName>Bob</FullName><Disabled>False</Disabled></l_UserAccounts>" +
-                "</UserAccounts><InstalledApps>" +
+                "</UserAccounts><Processes>" +
+                "<l_Processes><ProcessId>4</ProcessId><CommandLine>NA</CommandLine></l_Processes>" +
+                "<l_Processes><ProcessId>3344</ProcessId><CommandLine>C:\\Windows\\Explorer.EXE</CommandLine></l_Processes>" +
+                "</Processes><InstalledApps>" +
                 "<l_InstalledApps><Name>Reader</Name><IdentifyingNumber>{1}</IdentifyingNumber><InstallDate>20190315</InstallDate></l_InstalledApps>" +
                 "<l_InstalledApps><Name>Viewer</Name><IdentifyingNumber>{2}</IdentifyingNumber><InstallDate>2019</InstallDate></l_InstalledApps>" +
                 "</InstalledApps></PelreRenAgent>");
@@ -44,6 +47,9 @@ namespace Security.Tests
             DataGridView users = Grid(results, "dg_scan_users");
             Assert.Equal("03/15/2026 08:00:00", users.Rows[0].Cells[8].Value);
             Assert.Equal("N/A", users.Rows[1].Cells[8].Value);
+            DataGridView processes = Grid(results, "dg_scan_processes");
+            Assert.Equal(new[] { "3344", "C:\\Windows\\Explorer.EXE" }, Row(processes, 0));
+            Assert.Equal(1, processes.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
             DataGridView apps = Grid(results, "dg_scan_result_installed_apps");
             Assert.Equal("03/15/2019", apps.Rows[0].Cells[2].Value);
             Assert.Equal("2019", apps.Rows[1].Cells[2].Value);

@@ -25,7 +25,7 @@ namespace Security.Tests
             string title = null;
 
             TestSupport.WithFormsClosed(() => { Program.Main(new[] { "results", "10.0.0.5", "pc-front", "AA-BB" }); return 0; },
-                form => { if (form is ScanResults) title = form.Controls.Find("lbl_scan_results", true)[0].Text; });
+                form => { if (form is ScanResults) title = form.Controls.Find("lbl_scan_results", true)[0].Text; return true; });
 
             Assert.Equal("Scan Results for Node: PC-FRONT", title);
         }

@@ -15,7 +15,8 @@ namespace Security.Tests
     static class TestSupport
     {
         /// <summary>
-        /// Copies the shipped install folder to a new temporary folder and points MSP_LOG at it.
+        /// Copies the shipped install folder's Settings (without the nodes a run recorded) to a new
+        /// temporary install folder with an empty Reports, and points MSP_LOG at it.
         /// </summary>
         public static string NewInstallFolder()
         {
@@ -26,12 +27,10 @@ namespace Security.Tests
             }
             shipped = Path.Combine(shipped, "HIPAA_IT_TOOL");
             string folder = Path.Combine(Path.GetTempPath(), "HIPAA_IT_TOOL_" + Guid.NewGuid().ToString("N"));
-            foreach (string dir in Directory.GetDirectories(shipped, "*", SearchOption.AllDirectories))
+            Directory.CreateDirectory(Path.Combine(folder, "Reports"));
+            foreach (string file in Directory.GetFiles(Path.Combine(shipped, "Settings"), "*", SearchOption.AllDirectories).Where(f => !f.EndsWith("MSP_Nodes.cfg")))
             {
-                Directory.CreateDirectory(dir.Replace(shipped, folder));
-            }
-            foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
-            {
+                Directory.CreateDirectory(Path.GetDirectoryName(file.Replace(shipped, folder)));
                 File.Copy(file, file.Replace(shipped, folder));
             }
             new RegistryReadWrite().updateWriteKey(folder);
@@ -39,18 +38,56 @@ namespace Security.Tests
         }
 
         /// <summary>
-        /// Runs call while a timer on this thread closes every open form (message boxes included),
-        /// first handing each to inspect.
+        /// Writes a folder of Windows computers for the WMI and WinNT stand-ins, one file a
+        /// "path", "text" pair, and points WINDOWS_HOSTS at it.
         /// </summary>
-        public static T WithFormsClosed<T>(Func<T> call, Action<Form> inspect = null)
+        public static string NewHostsFolder(params string[] pathsAndTexts)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "hosts_" + Guid.NewGuid().ToString("N"));
+            for (int i = 0; i < pathsAndTexts.Length; i += 2)
+            {
+                string file = Path.Combine(folder, pathsAndTexts[i]);
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.WriteAllText(file, pathsAndTexts[i + 1]);
+            }
+            Environment.SetEnvironmentVariable("WINDOWS_HOSTS", folder);
+            return folder;
+        }
+
+        /// <summary>
+        /// What call writes to the console.
+        /// </summary>
+        public static string ConsoleOutput(Action call)
+        {
+            StringWriter console = new StringWriter();
+            TextWriter original = Console.Out;
+            Console.SetOut(console);
+            try
+            {
+                call();
+            }
+            finally
+            {
+                Console.SetOut(original);
+            }
+            return console.ToString();
+        }
+
+        /// <summary>
+        /// Runs call while a timer on this thread closes the open forms (message boxes included)
+        /// that closeIt, which sees each of them, agrees to; without closeIt, all of them.
+        /// </summary>
+        public static T WithFormsClosed<T>(Func<T> call, Func<Form, bool> closeIt = null)
         {
             Timer closer = new Timer { Interval = 300 };
             closer.Tick += (o, e) =>
             {
                 foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    inspect?.Invoke(form);
-                    form.Close();
+                    if (closeIt == null || closeIt(form))
+                    {
+                        form.Close();
+                    }
                 }
             };
             closer.Start();

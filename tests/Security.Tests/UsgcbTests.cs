@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using MelneVia;
 using Microsoft.Win32;
@@ -19,19 +18,9 @@ namespace Security.Tests
                 string.Join("\t", columns) + "\tHKLM\\SOFTWARE\\SecurityTests!LimitBlankPasswordUse",
                 string.Join("\t", columns).Replace("\tEnabled\tHigh", "\t(Not Applicable)\tHigh") + "\tHKLM\\SOFTWARE\\SecurityTests!EveryoneIncludesAnonymous",
                 string.Join("\t", columns) + "\tHKCU\\Software\\SecurityTests!ScreenSaverIsSecure" });
-            StringWriter console = new StringWriter();
-            TextWriter original = Console.Out;
-            Console.SetOut(console);
-            try
-            {
-                new usgcb_verification().verifyUSGCB();
-            }
-            finally
-            {
-                Console.SetOut(original);
-            }
 
-            string output = console.ToString();
+            string output = TestSupport.ConsoleOutput(() => new usgcb_verification().verifyUSGCB());
+
             Assert.Contains("VALUE REQUESTED IS: LimitBlankPasswordUse = 1", output);
             Assert.Contains("VALUE REQUESTED IS: ScreenSaverIsSecure = 1", output);
             Assert.DoesNotContain("EveryoneIncludesAnonymous", output);
