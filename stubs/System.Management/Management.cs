@@ -140,7 +140,7 @@ namespace System.Management
             {
                 throw new ArgumentException("Invalid class " + className);
             }
-            string[] selected = parts.Groups["properties"].Value.Split(',').Select(p => p.Trim()).ToArray();
+            string[] selected = parts.Groups["properties"].Value.Split(',').Select(p => p.Trim()).Concat(new[] { "Domain", "Name" }).ToArray();
             string property = parts.Groups["property"].Value;
             string value = Regex.Replace(parts.Groups["value"].Value, @"\\(.)", "$1");
             bool like = parts.Groups["op"].Value.Equals("like", StringComparison.OrdinalIgnoreCase);
@@ -156,7 +156,7 @@ namespace System.Management
                 }
                 Dictionary<string, string> properties = selected.Contains("*")
                     ? instance
-                    : instance.Where(p => selected.Contains(p.Key, StringComparer.OrdinalIgnoreCase) || p.Key == "Name" || p.Key == "Domain")
+                    : instance.Where(p => selected.Contains(p.Key, StringComparer.OrdinalIgnoreCase))
                         .ToDictionary(p => p.Key, p => p.Value, StringComparer.OrdinalIgnoreCase);
                 found.Add(new ManagementObject(@"\\" + scope.Host + @"\" + scope.NamespacePath + ":" + className, properties));
             }
