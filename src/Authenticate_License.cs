@@ -191,6 +191,7 @@ using System.IO;
                   try
                   {
                       System.Drawing.Image returnImage = System.Drawing.Image.FromFile(getRegValue.readRegistryKeyValues("MSP_LOG") + "\\Settings\\MSP_Img\\logo\\" + downloadImageFile);
+                      returnImage.Dispose();
                   }
                   catch
                   {

@@ -87,14 +87,15 @@ namespace MelneVia
         public string replaceXmlChars(string xmlChars)
         {
             string retStr = xmlChars;
-            retStr.Replace("\\", "&#92;");
-            retStr.Replace("/", "&#47;");
-            retStr.Replace("<", "&#60;");
-            retStr.Replace(">", "&#62;");
-            retStr.Replace("#", "&#35;");
-            retStr.Replace("$", "&#36;");
-            retStr.Replace("%", "&#37;");
-            retStr.Replace("&", " AND ");
+            // "&" and "#" go first, so that the "&" and "#" of the entities written after them stay.
+            retStr = retStr.Replace("&", " AND ");
+            retStr = retStr.Replace("#", "&#35;");
+            retStr = retStr.Replace("\\", "&#92;");
+            retStr = retStr.Replace("/", "&#47;");
+            retStr = retStr.Replace("<", "&#60;");
+            retStr = retStr.Replace(">", "&#62;");
+            retStr = retStr.Replace("$", "&#36;");
+            retStr = retStr.Replace("%", "&#37;");
 
             return retStr;
         }

@@ -34,8 +34,8 @@ namespace MelneVia
             string checkString = string.Empty;
             try
             {
-                // Reads go through the 64-bit view with an explicit Wow6432Node path, and writes
-                // name that same Wow6432Node path.
+                // Reads open the OS's own view with an explicit Wow6432Node path, and writes name
+                // that same path, so the two meet on 32-bit and 64-bit Windows.
                 regKey = regKey.OpenSubKey(@"SOFTWARE\Wow6432Node\PelreRenPro_MSP\MSP_Server");
                 // A missing key or value throws NullReferenceException and goes to the catch.
                 // Values of 5 characters pass the first test but fail the > 5 test, so they are
@@ -48,19 +48,31 @@ namespace MelneVia
             }
             catch (NullReferenceException ne)
             {
-
-                RegistryKey PelreRenKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Wow6432Node");
-                // After this write, verify is still false, so the block below writes a second
-                // random value, and that second value is the one kept.
-                PelreRenKey.CreateSubKey(@"PelreRenPro_MSP\MSP_Server", RegistryKeyPermissionCheck.ReadWriteSubTree).SetValue("MSP_PDF", ed.Encrypt(RandomPassword.Generate(8, 10)));
-
+                try
+                {
+                    RegistryKey PelreRenKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Wow6432Node");
+                    // After this write, verify is still false, so the block below writes a second
+                    // random value, and that second value is the one kept.
+                    PelreRenKey.CreateSubKey(@"PelreRenPro_MSP\MSP_Server", RegistryKeyPermissionCheck.ReadWriteSubTree).SetValue("MSP_PDF", ed.Encrypt(RandomPassword.Generate(8, 10)));
+                }
+                catch
+                {
+                    runAsAdmin.ShowDialog();
+                    Process.GetCurrentProcess().Kill();
+                }
             }
             if (!verify)
             {
-
-                RegistryKey PelreRenKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Wow6432Node");
-                PelreRenKey.CreateSubKey(@"PelreRenPro_MSP\MSP_Server", RegistryKeyPermissionCheck.ReadWriteSubTree).SetValue("MSP_PDF", ed.Encrypt(RandomPassword.Generate(8, 10)));
-
+                try
+                {
+                    RegistryKey PelreRenKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Wow6432Node");
+                    PelreRenKey.CreateSubKey(@"PelreRenPro_MSP\MSP_Server", RegistryKeyPermissionCheck.ReadWriteSubTree).SetValue("MSP_PDF", ed.Encrypt(RandomPassword.Generate(8, 10)));
+                }
+                catch
+                {
+                    runAsAdmin.ShowDialog();
+                    Process.GetCurrentProcess().Kill();
+                }
             }
 
         }
