@@ -153,6 +153,7 @@ namespace MelneVia
                 System.Drawing.Bitmap myLogo = new System.Drawing.Bitmap(INST_LOG + @"\Settings\MSP_Img\logo\" + getSetRegValues.readRegistryKeyValues("MSP_LOGO_IMG"));
                 float imgNatWidth = myLogo.Width;
                 float imgNatHeight = myLogo.Height;
+                myLogo.Dispose();
                 float imgReceWidth = 0;
                 float imgReceHeight = 0;
 

@@ -167,14 +167,20 @@ namespace MelneVia
                 }
 
                 value = "";
-                // Substring takes the 10 characters after the key, so the value must end with ';'
-                // within those 10 characters. Prepending spaces to the card keeps IndexOf from
-                // returning 0 on a first key, but a missing key gives -1, so the substring starts
-                // at offense.Length - 1 and reads text that is not the value.
-                value = reportScoreCard.Substring((reportScoreCard.IndexOf(offense) + offense.Length), 10);
-                // If there is no ';' in the 10-character slice, IndexOf returns -1 and
-                // Substring(0, -1) throws, which aborts the whole report build.
-                value = value.Substring(0, (value.IndexOf(";")));
+                // Substring takes up to 10 characters after the key, so the value must end with
+                // ';' within them. A key missing from the card counts as "0", as in the findings.
+                if (reportScoreCard.IndexOf(offense) >= 0)
+                {
+                    int valueStart = reportScoreCard.IndexOf(offense) + offense.Length;
+                    value = reportScoreCard.Substring(valueStart, Math.Min(10, reportScoreCard.Length - valueStart));
+                    // If there is no ';' in the slice, IndexOf returns -1 and Substring(0, -1)
+                    // throws, which aborts the whole report build.
+                    value = value.Substring(0, (value.IndexOf(";")));
+                }
+                else
+                {
+                    value = "0";
+                }
                 // Any value other than exactly "0" counts as a finding, including "00", " 0" or
                 // any text, so the scan log must write a clean "0" for an item that passed.
                 if(value != "0"){
@@ -549,6 +555,7 @@ namespace MelneVia
                 // at all.
                 float imgHeight = imageUploaded.Width;
                 float imgWidth = imageUploaded.Height;
+                imageUploaded.Dispose();
                 float imgHeightNew = (float)0;
                 float imgWidthNew = (float)0;
                 // A wide image is capped at 100 points wide, keeping its aspect ratio. For
@@ -1492,11 +1499,12 @@ namespace MelneVia
             foreach(XmlNode node in xdoc.SelectNodes("/PelreRenAgent/Device_Hardening/assessment")){
                 // assess_id is matched as plain text anywhere in the card, so an id that is a
                 // prefix of another key can match the wrong entry. Its value is read with the same
-                // 10-character, ';'-terminated rule used in the scoring loop.
+                // up-to-10-character, ';'-terminated rule used in the scoring loop.
                 if (reportScoreCard.IndexOf(node["assess_id"].InnerText) >= 0)
                 {
                     value = "";
-                    value = reportScoreCard.Substring((reportScoreCard.IndexOf(node["assess_id"].InnerText) + node["assess_id"].InnerText.Length), 10);
+                    int valueStart = reportScoreCard.IndexOf(node["assess_id"].InnerText) + node["assess_id"].InnerText.Length;
+                    value = reportScoreCard.Substring(valueStart, Math.Min(10, reportScoreCard.Length - valueStart));
                     value = value.Substring(0, (value.IndexOf(";")));
                 }else{
                     value = "0";

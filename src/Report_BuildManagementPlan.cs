@@ -86,9 +86,10 @@ namespace MelneVia
                 // out of the plan.
                 if (getAssessmentDataPath.IndexOf(item["assess_id"].InnerText) >= 0)
                 {
-                    // This takes the 10 characters after the id and keeps only the part before the
+                    // This takes up to 10 characters after the id and keeps only the part before the
                     // first ";". The score plus its ";" must fit in those 10 characters.
-                    assessScore = getAssessmentDataPath.Substring(getAssessmentDataPath.IndexOf(item["assess_id"].InnerText) + item["assess_id"].InnerText.Length, 10);
+                    int scoreStart = getAssessmentDataPath.IndexOf(item["assess_id"].InnerText) + item["assess_id"].InnerText.Length;
+                    assessScore = getAssessmentDataPath.Substring(scoreStart, Math.Min(10, getAssessmentDataPath.Length - scoreStart));
                     assessScore = assessScore.Substring(0, assessScore.IndexOf(";"));
                 }
                 else
@@ -177,6 +178,7 @@ namespace MelneVia
                 System.Drawing.Bitmap bm = new System.Drawing.Bitmap(logDirectory + "\\" + "Settings\\" + "MSP_Img\\logo\\" + getSetRegValues.readRegistryKeyValues("MSP_LOGO_IMG"));
                 float width = bm.Width;
                 float height = bm.Height;
+                bm.Dispose();
                 float wH = 0;
                 float wW = 0;
 

@@ -54,6 +54,11 @@ namespace Security.Tests
             Assert.DoesNotContain("Dangerous TCP/UDP ports are open", text);
             Assert.Contains("Demonstration Notice", text);
             Assert.Equal("7", new WorkWithRegistry().readRegistryKeyValues("MSP_LAST_SCORE"));
+
+            folder = FolderWithFindings("account_lockout_dur");
+            TestSupport.WithFormsClosed(() => { new Report_BuildCompliance().generateComplicaneReport(""); return 0; });
+            report = Directory.GetFiles(Path.Combine(folder, "Reports"), "DEMO - HIPAA IT Security Risk Assessment Report *.pdf").Single();
+            Assert.Contains("Account lockout duration is too short", PdfText(report));
         }
 
         [Fact]
@@ -98,6 +103,7 @@ namespace Security.Tests
             Report_BuildCompliance compliance = new Report_BuildCompliance();
 
             Assert.Equal(0, compliance.scoreFinalReport(card));
+            Assert.Equal(0, compliance.scoreFinalReport(card.Replace("wifi_not_secure:0;", "")));
             Assert.Equal(5, compliance.scoreFinalReport(card.Replace("wifi_not_secure:0;", "wifi_not_secure:1;")));
             Assert.Equal(2, compliance.scoreFinalReport(card.Replace("screen_lock_status:0;", "screen_lock_status:00;")));
             Assert.Equal(3, compliance.scoreFinalReport(card.Replace("user_guest_account_is_enabled:0;", "user_guest_account_is_enabled:1;").Replace("computers_on_workgroup:0;", "computers_on_workgroup:7;")));
