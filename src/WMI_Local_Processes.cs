@@ -43,8 +43,9 @@ namespace MelneVia
             }
 
             // Every entry ends with a tab, so dropping the last character leaves tabs only between
-            // entries.
-            allEntries = allEntries.Remove(allEntries.Length - 1);
+            // entries. No process with a command line leaves the list empty.
+            if (allEntries.Length > 0)
+                allEntries = allEntries.Remove(allEntries.Length - 1);
             return allEntries;
         }
 
@@ -170,7 +171,8 @@ namespace MelneVia
                 allEntries = "Failed To Connect|Failed To Connect\t";
             }
 
-            allEntries = allEntries.Remove(allEntries.Length - 1);
+            if (allEntries.Length > 0)
+                allEntries = allEntries.Remove(allEntries.Length - 1);
             return allEntries;
         }
     }

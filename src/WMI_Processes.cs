@@ -18,9 +18,8 @@ namespace MelneVia
 
         /// <summary>
         /// Tries four credential layouts in a fixed order and returns a label for the first that
-        /// connects. returnWMI_InfoRemoteMethod only handles "AddComputerName" and
-        /// "RemoveDomainName" specially; any other label gets the plain user with "ntlmdomain:"
-        /// plus the domain.
+        /// connects. returnWMI_InfoRemoteMethod builds the same layout from the label; "Default"
+        /// gets the plain user with "ntlmdomain:" plus the domain.
         /// </summary>
         public string validateWMIConnection(string wmiHost, string wmiHostName, string adminUserName, string adminDomain, string adminPassword)
         {
@@ -121,9 +120,9 @@ namespace MelneVia
             string applicationHotfix = ":";
             int applicationCounter = 0;
 
-            if (loginType == "AddComputerName")
+            if (loginType == "AddComputerName" || loginType == "AddComputerNameRemoveDomain")
                 selectUserName = wmiHostName + "\\" + adminUserName;
-            if (loginType == "RemoveDomainName")
+            if (loginType == "RemoveDomainName" || loginType == "AddComputerNameRemoveDomain")
             {
                 selectDomainName = "ntlmdomain:";
             }
@@ -227,7 +226,7 @@ namespace MelneVia
                             bool lastLoginNullCheck = true;
                             foreach (ManagementObject moLast in moLastLogin)
                             {
-                                string LastLogin = gbl.formatLastLoginDate(moLast["LastLogon"].ToString());
+                                string LastLogin = gbl.formatLastLoginDate(Convert.ToString(moLast["LastLogon"]));
                                 returnXML = returnXML + "\t\t\t<LastLogin>" + LastLogin + "</LastLogin>\r\n";
                                 lastLoginNullCheck = false;
                             }
@@ -244,9 +243,9 @@ namespace MelneVia
                             string statusOut = "";
                             try
                             {
-                                // This namespace is on the local machine, not wmiHost. Drive
+                                // This namespace is read on wmiHost with the same login. Drive
                                 // letters are matched by the Caption value, e.g. "C:".
-                                ManagementScope scopeEncrypt = new ManagementScope(@"\\.\ROOT\CIMV2\Security\MicrosoftVolumeEncryption");
+                                ManagementScope scopeEncrypt = new ManagementScope(@"\\" + wmiHost + @"\ROOT\CIMV2\Security\MicrosoftVolumeEncryption", wmiConnection);
                                 ObjectQuery queryEncrypt = new ObjectQuery(@"SELECT * FROM Win32_EncryptableVolume where DriveLetter = '" + mo["Caption"] + @"'");
                                 ManagementObjectSearcher qEncrypt = new ManagementObjectSearcher(scopeEncrypt, queryEncrypt);
                                 // If no volume matches, statusOut stays "" and an empty status

@@ -69,9 +69,9 @@ namespace MelneVia
                             returnXML = returnXML + "\t\t\t<MinPasswordAge><![CDATA[" + child.Properties["minPasswordAge"].Value.ToString() + "]]></MinPasswordAge>\r\n";
                             returnXML = returnXML + "\t\t\t<PasswordHistoryLength><![CDATA[" + child.Properties["passwordHistoryLength"].Value.ToString() + "]]></PasswordHistoryLength>\r\n";
                             returnXML = returnXML + "\t\t\t<MaxBadPasswordsAllowed><![CDATA[" + child.Properties["MaxBadPasswordsAllowed"].Value.ToString() + "]]></MaxBadPasswordsAllowed>\r\n";
-                            // Administrators is formatted as "| name;| name;", so a found name
-                            // always sits past index 0, and > 0 is enough to mean present.
-                            if (Administrators.IndexOf(child.Properties["Name"].Value.ToString()) > 0)
+                            // Administrators is formatted as "| name;| name;", so a whole
+                            // "| name;" entry means the user is a member.
+                            if (Administrators.IndexOf("| " + child.Properties["Name"].Value.ToString() + ";") >= 0)
                             {
                                 returnXML += "\t\t\t<UserIsAdministrator><![CDATA[Administrator]]></UserIsAdministrator>\r\n";
                             }
@@ -122,7 +122,7 @@ namespace MelneVia
                         returnXML = returnXML + "\t\t\t<MinPasswordAge><![CDATA[" + child.Properties["minPasswordAge"].Value.ToString() + "]]></MinPasswordAge>\r\n";
                         returnXML = returnXML + "\t\t\t<PasswordHistoryLength><![CDATA[" + child.Properties["passwordHistoryLength"].Value.ToString() + "]]></PasswordHistoryLength>\r\n";
                         returnXML = returnXML + "\t\t\t<MaxBadPasswordsAllowed><![CDATA[" + child.Properties["MaxBadPasswordsAllowed"].Value.ToString() + "]]></MaxBadPasswordsAllowed>\r\n";
-                        if (Administrators.IndexOf(child.Properties["Name"].Value.ToString()) > 0)
+                        if (Administrators.IndexOf("| " + child.Properties["Name"].Value.ToString() + ";") >= 0)
                         {
                             returnXML += "\t\t\t<UserIsAdministrator><![CDATA[Administrator]]></UserIsAdministrator>\r\n";
                         }

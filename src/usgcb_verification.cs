@@ -11,21 +11,23 @@ namespace MelneVia
 
         /// <summary>
         /// Reads the tab-separated baseline file found under the install path held in the registry.
-        /// Lines whose seventh column is "(Not Applicable)" are skipped. For every other line, the
-        /// fourteenth column is passed on as a registry path.
+        /// Lines with fewer than fourteen columns, or whose seventh column is "(Not Applicable)",
+        /// are skipped. For every other line, the fourteenth column is passed on as a registry path.
         /// </summary>
         public void verifyUSGCB()
         {
             RegistryReadWrite regReadWriteAssignment = new RegistryReadWrite();
-            System.IO.StreamReader usgcbTxtFile = new System.IO.StreamReader(regReadWrite.getRegistryKey() + ("\\" +
-                "Settings\\msp_USGCB.txt"));
-            while (usgcbTxtFile.EndOfStream != true)
+            using (System.IO.StreamReader usgcbTxtFile = new System.IO.StreamReader(regReadWrite.getRegistryKey() + ("\\" +
+                "Settings\\msp_USGCB.txt")))
             {
-                String[] strLineArray = usgcbTxtFile.ReadLine().Split('\t');
-                if (strLineArray[6] != "(Not Applicable)")
+                while (usgcbTxtFile.EndOfStream != true)
                 {
-                    String regPath = strLineArray[13];
-                    regReadWriteAssignment.getRegistryKeyUSGBC(regPath);
+                    String[] strLineArray = usgcbTxtFile.ReadLine().Split('\t');
+                    if (strLineArray.Length > 13 && strLineArray[6] != "(Not Applicable)")
+                    {
+                        String regPath = strLineArray[13];
+                        regReadWriteAssignment.getRegistryKeyUSGBC(regPath);
+                    }
                 }
             }
         }
