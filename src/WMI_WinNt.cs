@@ -190,11 +190,13 @@ namespace MelneVia
                 }
 
                 writeDebug.writeToDebug("(WinNt_Is_Administrator_Remote) - 1st Attempt, using: " + thePathString);
-                DirectoryEntry machineEntry = new DirectoryEntry(@"WinNT://" + computerName, thePathString, pass);
-                foreach (object member in (System.Collections.IEnumerable)machineEntry.Children.Find("Administrators", "group").Invoke("Members", (object[])null))
+                using (DirectoryEntry machineEntry = new DirectoryEntry(@"WinNT://" + computerName, thePathString, pass))
                 {
-                    DirectoryEntry User = new DirectoryEntry(member);
-                    Administrators = Administrators + "| " + User.Name + ";";
+                    foreach (object member in (System.Collections.IEnumerable)machineEntry.Children.Find("Administrators", "group").Invoke("Members", (object[])null))
+                    {
+                        DirectoryEntry User = new DirectoryEntry(member);
+                        Administrators = Administrators + "| " + User.Name + ";";
+                    }
                 }
                 // Set only when every member was read. A throw midway leaves the partial list and
                 // still runs the second attempt, which appends to it.
@@ -222,11 +224,13 @@ namespace MelneVia
                     }
 
                     writeDebug.writeToDebug("(WinNt_Is_Administrator_Remote) - Failed on 1st Attempt, using: " + thePathString);
-                    DirectoryEntry machineEntry = new DirectoryEntry(@"WinNT://" + computerName, thePathString, pass);
-                    foreach (object member in (System.Collections.IEnumerable)machineEntry.Children.Find("Administrators", "group").Invoke("Members", (object[])null))
+                    using (DirectoryEntry machineEntry = new DirectoryEntry(@"WinNT://" + computerName, thePathString, pass))
                     {
-                        DirectoryEntry User = new DirectoryEntry(member);
-                        Administrators = Administrators + "| " + User.Name + ";";
+                        foreach (object member in (System.Collections.IEnumerable)machineEntry.Children.Find("Administrators", "group").Invoke("Members", (object[])null))
+                        {
+                            DirectoryEntry User = new DirectoryEntry(member);
+                            Administrators = Administrators + "| " + User.Name + ";";
+                        }
                     }
                 }
                 catch

@@ -15,7 +15,7 @@ namespace System.DirectoryServices
         Secure = 1
     }
 
-    public class DirectoryEntry
+    public class DirectoryEntry : IDisposable
     {
         private readonly string computer;
         private readonly string username;
@@ -53,6 +53,11 @@ namespace System.DirectoryServices
             this.computer = computer;
             this.entry = entry;
             this.children = children;
+        }
+
+        /// <summary>An entry read from the hosts folder holds no connection, so there is nothing to release.</summary>
+        public void Dispose()
+        {
         }
 
         public string Name
