@@ -550,27 +550,24 @@ namespace MelneVia
 
                 // Let's center the image !!!!
                 Bitmap imageUploaded = new Bitmap(lang_installLoc + @"\Settings\MSP_Img\logo\" + getSetRegValues.readRegistryKeyValues("MSP_LOGO_IMG"));
-                // The variable names are swapped: imgHeight holds the width and imgWidth holds the
-                // height. The scaling below depends on this swap, so rename both together or not
-                // at all.
-                float imgHeight = imageUploaded.Width;
-                float imgWidth = imageUploaded.Height;
+                float imgWidth = imageUploaded.Width;
+                float imgHeight = imageUploaded.Height;
                 imageUploaded.Dispose();
-                float imgHeightNew = (float)0;
-                float imgWidthNew = (float)0;
+                float imgHeightNew = 0;
+                float imgWidthNew = 0;
                 // A wide image is capped at 100 points wide, keeping its aspect ratio. For
                 // example, 400x200 gives a width of 100 and a height of (1 - 300/400) * 200 = 50.
-                if (imgHeight > imgWidth)
+                if (imgWidth > imgHeight)
                 {
-                    if (imgHeight > 100)
+                    if (imgWidth > 100)
                     {
                         imgWidthNew = 100;
-                        imgHeightNew = (1 - ((imgHeight - 100) / imgHeight)) * imgWidth;
+                        imgHeightNew = (1 - ((imgWidth - 100) / imgWidth)) * imgHeight;
                     }
                     else
                     {
-                        imgWidthNew = imgHeight;
-                        imgHeightNew = imgWidth;
+                        imgWidthNew = imgWidth;
+                        imgHeightNew = imgHeight;
                     }
 
                 }
@@ -579,15 +576,15 @@ namespace MelneVia
                     // A tall or square image is capped at 75 points high, keeping its aspect
                     // ratio. For example, 150x300 gives a height of 75 and a width of (1 -
                     // 225/300) * 150 = 37.5.
-                    if (imgWidth > 75)
+                    if (imgHeight > 75)
                     {
                         imgHeightNew = 75;
-                        imgWidthNew = (1 - ((imgWidth - 75) / imgWidth)) * imgHeight;
+                        imgWidthNew = (1 - ((imgHeight - 75) / imgHeight)) * imgWidth;
                     }
                     else
                     {
-                        imgWidthNew = imgHeight;
-                        imgHeightNew = imgWidth;
+                        imgWidthNew = imgWidth;
+                        imgHeightNew = imgHeight;
                     }
                 }
 
