@@ -28,7 +28,7 @@ namespace MelneVia
             logDirectory = regReadWrite.getRegistryKey();
             // The cfg text is searched for each assess_id with the score written directly after it
             // and ended by ";". For example, "antimalware_not_on5;" yields the score "5".
-            string getAssessmentDataPath = File.ReadAllText(logDirectory + "\\" + "Settings\\" + "PelreRenPro_mspsx.cfg");
+            string reportScoreCard = File.ReadAllText(logDirectory + "\\" + "Settings\\" + "PelreRenPro_mspsx.cfg");
             // The file name includes the stamp down to the minute. Two runs within the same minute
             // overwrite the same plain file.
             string mangPlanPath = logDirectory + "\\" + "Reports\\" + "HIPAA IT Security Risk Management Plan " + reportTimeStamp.ToString(reportFormat) + ".pdf";
@@ -84,12 +84,12 @@ namespace MelneVia
             {
                 // If an id does not appear in the cfg text, it is treated as score "0" and left
                 // out of the plan.
-                if (getAssessmentDataPath.IndexOf(item["assess_id"].InnerText) >= 0)
+                if (reportScoreCard.IndexOf(item["assess_id"].InnerText) >= 0)
                 {
                     // This takes up to 10 characters after the id and keeps only the part before the
                     // first ";". The score plus its ";" must fit in those 10 characters.
-                    int scoreStart = getAssessmentDataPath.IndexOf(item["assess_id"].InnerText) + item["assess_id"].InnerText.Length;
-                    assessScore = getAssessmentDataPath.Substring(scoreStart, Math.Min(10, getAssessmentDataPath.Length - scoreStart));
+                    int scoreStart = reportScoreCard.IndexOf(item["assess_id"].InnerText) + item["assess_id"].InnerText.Length;
+                    assessScore = reportScoreCard.Substring(scoreStart, Math.Min(10, reportScoreCard.Length - scoreStart));
                     assessScore = assessScore.Substring(0, assessScore.IndexOf(";"));
                 }
                 else
@@ -845,7 +845,7 @@ namespace MelneVia
             // The whole file is read into memory first, so the stamped result can be written back
             // over the same path.
             byte[] bytes = File.ReadAllBytes(pdfFile);
-            Font blackFont = FontFactory.GetFont("Calibri", 9, Font.NORMAL, BaseColor.Gray);
+            Font grayFont = FontFactory.GetFont("Calibri", 9, Font.NORMAL, BaseColor.Gray);
             using (MemoryStream stream = new MemoryStream())
             {
                 PdfReader reader = new PdfReader(bytes);
@@ -859,10 +859,10 @@ namespace MelneVia
                         // The coordinates assume landscape A4 (about 842 by 595 points): y=570
                         // sits near the top edge, y=20 near the bottom, and x=800 is the
                         // right-aligned anchor.
-                        ColumnText.ShowTextAligned(stamper.GetUnderContent(i), Element.ALIGN_LEFT, new Phrase(getSetRegValues.readRegistryKeyValues("MSP_OFFICE_NAME") + "  -  HIPAA IT Security Risk Management Plan", blackFont), 50f, 570f, 0);
-                        ColumnText.ShowTextAligned(stamper.GetUnderContent(i), Element.ALIGN_RIGHT, new Phrase("Report Date: " + headerDate, blackFont), 800f, 570f, 0);
-                        ColumnText.ShowTextAligned(stamper.GetUnderContent(i), Element.ALIGN_LEFT, new Phrase(getSetRegValues.readRegistryKeyValues("MSP_OFFICE_NAME") + "  -  PROPRIETARY & CONFIDENTIAL", blackFont), 50f, 20f, 0);
-                        ColumnText.ShowTextAligned(stamper.GetUnderContent(i), Element.ALIGN_RIGHT, new Phrase("Page " + i + " of " + pages, blackFont), 800f, 20f, 0);
+                        ColumnText.ShowTextAligned(stamper.GetUnderContent(i), Element.ALIGN_LEFT, new Phrase(getSetRegValues.readRegistryKeyValues("MSP_OFFICE_NAME") + "  -  HIPAA IT Security Risk Management Plan", grayFont), 50f, 570f, 0);
+                        ColumnText.ShowTextAligned(stamper.GetUnderContent(i), Element.ALIGN_RIGHT, new Phrase("Report Date: " + headerDate, grayFont), 800f, 570f, 0);
+                        ColumnText.ShowTextAligned(stamper.GetUnderContent(i), Element.ALIGN_LEFT, new Phrase(getSetRegValues.readRegistryKeyValues("MSP_OFFICE_NAME") + "  -  PROPRIETARY & CONFIDENTIAL", grayFont), 50f, 20f, 0);
+                        ColumnText.ShowTextAligned(stamper.GetUnderContent(i), Element.ALIGN_RIGHT, new Phrase("Page " + i + " of " + pages, grayFont), 800f, 20f, 0);
                     }
                 }
                 // The buffer is copied out only after the stamper is disposed, because the stamped
