@@ -36,10 +36,10 @@ namespace MelneVia
             // data.
             if (File.Exists(logDirectory + "\\PelreRenPro_Remote_Port_" + hostMac + "_.txt"))
             {
-                StreamReader myword_ports = new StreamReader(logDirectory + "\\PelreRenPro_Remote_Port_" + hostMac + "_.txt");
-                while (myword_ports.EndOfStream == false)
+                StreamReader portFile = new StreamReader(logDirectory + "\\PelreRenPro_Remote_Port_" + hostMac + "_.txt");
+                while (portFile.EndOfStream == false)
                 {
-                    string[] port_check = myword_ports.ReadLine().Split(new char[0], StringSplitOptions.RemoveEmptyEntries);
+                    string[] port_check = portFile.ReadLine().Split(new char[0], StringSplitOptions.RemoveEmptyEntries);
                     // Four fields carry no state, so "OPENED" is put in the State column and the
                     // last field becomes PID.
                     if (port_check.Length == 4)
@@ -50,7 +50,7 @@ namespace MelneVia
                     {
                         // Five-field lines are kept only when the state is LISTENING, in any
                         // letter case; every other state is dropped.
-                        if (port_check[3].ToString().ToUpper() == "LISTENING")
+                        if (port_check[3].ToUpper() == "LISTENING")
                         {
                             // The five fields fill Protocol, Local Address, Foreign Address, State
                             // and PID in that order.
@@ -59,7 +59,7 @@ namespace MelneVia
                     }
                 }
 
-                myword_ports.Close();
+                portFile.Close();
             }
             else
             {
@@ -70,7 +70,7 @@ namespace MelneVia
             // XML-based grid stays empty.
             string[] validPaths = Directory.GetFiles(logDirectory, "PelreRenPro_Remote_System_" + hostMac + "_.xml");
 
-            string Text = "";
+            string xmlText = "";
             string last_Login = "";
 
             lbl_scan_results.Text = "Scan Results for Node: " + hostID.ToUpper();
@@ -91,8 +91,8 @@ namespace MelneVia
             foreach (string validPath in validPaths)
             {
                 XmlDocument xmlDoc = new XmlDocument();
-                Text = File.ReadAllText(validPath);
-                xmlDoc.LoadXml(Text);
+                xmlText = File.ReadAllText(validPath);
+                xmlDoc.LoadXml(xmlText);
 
                 // Parse the file and display each of the nodes.
                 foreach (XmlNode currNode in xmlDoc.SelectNodes("/PelreRenAgent/UserAccounts/l_UserAccounts"))
@@ -122,9 +122,9 @@ namespace MelneVia
             foreach (string validPath in validPaths)
             {
                 XmlDocument xmlDoc = new XmlDocument();
-                // This loop and the ones after it parse Text as left by the users loop, so that
+                // This loop and the ones after it parse xmlText as left by the users loop, so that
                 // loop must run first.
-                xmlDoc.LoadXml(Text);
+                xmlDoc.LoadXml(xmlText);
 
                 // Parse the file and display each of the nodes.
                 foreach (XmlNode currNode in xmlDoc.SelectNodes("/PelreRenAgent/Processes/l_Processes"))
@@ -154,18 +154,15 @@ namespace MelneVia
             foreach (string validPath in validPaths)
             {
                 XmlDocument xmlDoc = new XmlDocument();
-                xmlDoc.LoadXml(Text);
+                xmlDoc.LoadXml(xmlText);
 
                 // Parse the file and display each of the nodes.
                 foreach (XmlNode currNode in xmlDoc.SelectNodes("/PelreRenAgent/LogicalDisks/l_LogicalDisks"))
                 {
-                    {
-
-                        // Keys must match the element names in the agent XML exactly, or indexing
-                        // returns null and throws.
-                        string[] diskAttributes = { currNode["Caption"].InnerText, currNode["VolumeName"].InnerText, currNode["FileSystem"].InnerText, currNode["Size"].InnerText, currNode["FreeSpace"].InnerText, currNode["EncyptStatus"].InnerText };
-                        dg_scan_drives.Rows.Add(diskAttributes);
-                    }
+                    // Keys must match the element names in the agent XML exactly, or indexing
+                    // returns null and throws.
+                    string[] diskAttributes = { currNode["Caption"].InnerText, currNode["VolumeName"].InnerText, currNode["FileSystem"].InnerText, currNode["Size"].InnerText, currNode["FreeSpace"].InnerText, currNode["EncyptStatus"].InnerText };
+                    dg_scan_drives.Rows.Add(diskAttributes);
                 }
             }
 
@@ -180,16 +177,13 @@ namespace MelneVia
             foreach (string validPath in validPaths)
             {
                 XmlDocument xmlDoc = new XmlDocument();
-                xmlDoc.LoadXml(Text);
+                xmlDoc.LoadXml(xmlText);
 
                 // Parse the file and display each of the nodes.
                 foreach (XmlNode currNode in xmlDoc.SelectNodes("/PelreRenAgent/NetworkAdapters/l_NetworkAdapters"))
                 {
-                    {
-
-                        string[] networkAttributes = { currNode["MACAddress"].InnerText, currNode["AdapterType"].InnerText, currNode["Name"].InnerText, currNode["PhysicalAdapter"].InnerText };
-                        dg_scan_network.Rows.Add(networkAttributes);
-                    }
+                    string[] networkAttributes = { currNode["MACAddress"].InnerText, currNode["AdapterType"].InnerText, currNode["Name"].InnerText, currNode["PhysicalAdapter"].InnerText };
+                    dg_scan_network.Rows.Add(networkAttributes);
                 }
             }
 
@@ -205,16 +199,13 @@ namespace MelneVia
             foreach (string validPath in validPaths)
             {
                 XmlDocument xmlDoc = new XmlDocument();
-                xmlDoc.LoadXml(Text);
+                xmlDoc.LoadXml(xmlText);
 
                 // Parse the file and display each of the nodes.
                 foreach (XmlNode currNode in xmlDoc.SelectNodes("/PelreRenAgent/HotFixInfo/l_HotFixInfo"))
                 {
-                    {
-
-                        string[] patchAttributes = { currNode["ReleaseDate"].InnerText, currNode["KbId"].InnerText, currNode["KbType"].InnerText, currNode["KbInfo"].InnerText };
-                        dg_scan_patches.Rows.Add(patchAttributes);
-                    }
+                    string[] patchAttributes = { currNode["ReleaseDate"].InnerText, currNode["KbId"].InnerText, currNode["KbType"].InnerText, currNode["KbInfo"].InnerText };
+                    dg_scan_patches.Rows.Add(patchAttributes);
                 }
             }
 
@@ -230,7 +221,7 @@ namespace MelneVia
             foreach (string validPath in validPaths)
             {
                 XmlDocument xmlDoc = new XmlDocument();
-                xmlDoc.LoadXml(Text);
+                xmlDoc.LoadXml(xmlText);
 
                 // Parse the file and display each of the nodes.
                 foreach (XmlNode currNode in xmlDoc.SelectNodes("/PelreRenAgent/InstalledApps/l_InstalledApps"))
