@@ -93,13 +93,13 @@ namespace MelneVia
         /// "SOFTWARE\A" and outKey is "B". Returns "NO" for an unrecognised hive, string.Empty when
         /// the key or value is absent, otherwise the value's text.
         /// </summary>
-        public string getRegistryKeyUSGBC(string usgbcRegKey)
+        public string getRegistryKeyUSGCB(string usgcbRegKey)
         {
-            Console.Write("KEY : " + usgbcRegKey);
+            Console.Write("KEY : " + usgcbRegKey);
             // The input must contain a backslash; without one IndexOf gives -1 and Substring
             // throws ArgumentOutOfRangeException.
-            string hive = usgbcRegKey.Substring(0, usgbcRegKey.IndexOf("\\"));
-            string keyPath = usgbcRegKey.Substring(usgbcRegKey.IndexOf("\\") + 1, (usgbcRegKey.Length - usgbcRegKey.IndexOf("\\") - 1));
+            string hive = usgcbRegKey.Substring(0, usgcbRegKey.IndexOf("\\"));
+            string keyPath = usgcbRegKey.Substring(usgcbRegKey.IndexOf("\\") + 1, (usgcbRegKey.Length - usgcbRegKey.IndexOf("\\") - 1));
             string outKey = "";
             string value = "";
             bool proceed = false;

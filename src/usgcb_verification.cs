@@ -16,17 +16,15 @@ namespace MelneVia
         /// </summary>
         public void verifyUSGCB()
         {
-            RegistryReadWrite regReadWriteAssignment = new RegistryReadWrite();
-            using (System.IO.StreamReader usgcbTxtFile = new System.IO.StreamReader(regReadWrite.getRegistryKey() + ("\\" +
-                "Settings\\msp_USGCB.txt")))
+            using (System.IO.StreamReader usgcbTxtFile = new System.IO.StreamReader(regReadWrite.getRegistryKey() + "\\Settings\\msp_USGCB.txt"))
             {
-                while (usgcbTxtFile.EndOfStream != true)
+                while (!usgcbTxtFile.EndOfStream)
                 {
                     String[] strLineArray = usgcbTxtFile.ReadLine().Split('\t');
                     if (strLineArray.Length > 13 && strLineArray[6] != "(Not Applicable)")
                     {
                         String regPath = strLineArray[13];
-                        regReadWriteAssignment.getRegistryKeyUSGBC(regPath);
+                        regReadWrite.getRegistryKeyUSGCB(regPath);
                     }
                 }
             }

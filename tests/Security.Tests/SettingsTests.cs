@@ -42,10 +42,10 @@ namespace Security.Tests
             Registry.LocalMachine.CreateSubKey(@"SOFTWARE\SecurityTests").SetValue("ScreenSaverIsSecure", "1");
             RegistryReadWrite regReadWrite = new RegistryReadWrite();
 
-            Assert.Equal("1", regReadWrite.getRegistryKeyUSGBC(@"HKLM\SOFTWARE\SecurityTests!ScreenSaverIsSecure"));
-            Assert.Equal("1", regReadWrite.getRegistryKeyUSGBC(@"HKEY_LOCAL_MACHINE\SOFTWARE\SecurityTests!ScreenSaverIsSecure"));
-            Assert.Equal("", regReadWrite.getRegistryKeyUSGBC(@"HKLM\SOFTWARE\SecurityTests!NoSuchValue"));
-            Assert.Equal("NO", regReadWrite.getRegistryKeyUSGBC(@"HKU\SOFTWARE\SecurityTests!ScreenSaverIsSecure"));
+            Assert.Equal("1", regReadWrite.getRegistryKeyUSGCB(@"HKLM\SOFTWARE\SecurityTests!ScreenSaverIsSecure"));
+            Assert.Equal("1", regReadWrite.getRegistryKeyUSGCB(@"HKEY_LOCAL_MACHINE\SOFTWARE\SecurityTests!ScreenSaverIsSecure"));
+            Assert.Equal("", regReadWrite.getRegistryKeyUSGCB(@"HKLM\SOFTWARE\SecurityTests!NoSuchValue"));
+            Assert.Equal("NO", regReadWrite.getRegistryKeyUSGCB(@"HKU\SOFTWARE\SecurityTests!ScreenSaverIsSecure"));
         }
     }
 }
