@@ -31,7 +31,6 @@ namespace MelneVia
         {
             writeDebug.writeToDebug("Entered into the WMI_WinNt sub routine (WinNt_Password_Info_Remote).");
             string returnXML = "";
-            string adString = "";
             string thePathString = "";
 
             writeDebug.writeToDebug("(WinNt_Password_Info_Remote) - Attempting to execute 'Remote Admin Lookup'.");
@@ -168,7 +167,7 @@ namespace MelneVia
 
             writeDebug.writeToDebug("(WinNt_Is_Administrator_Remote) - Attempting to execute 'Remote Admin Lookup' inside loop.");
 
-            bool runFirst = true;
+            bool runSecond = true;
 
             // First Try like works for local hosts
             try
@@ -200,7 +199,7 @@ namespace MelneVia
                 }
                 // Set only when every member was read. A throw midway leaves the partial list and
                 // still runs the second attempt, which appends to it.
-                runFirst = false;
+                runSecond = false;
             }
             catch
             {
@@ -208,7 +207,7 @@ namespace MelneVia
             }
 
             // Second try like works for remote hosts that are in a domain (setup for 3rd party)
-            if (runFirst == true)
+            if (runSecond == true)
             {
                 try
                 {
