@@ -31,13 +31,13 @@ namespace MelneVia
             // Standard output is read to the end before WaitForExit so a full output pipe cannot
             // stall the child while this thread waits on it.
             myCmd.Start();
-            string pingStdOut = myCmd.StandardOutput.ReadToEnd();
+            string stdOut = myCmd.StandardOutput.ReadToEnd();
 
             myCmd.WaitForExit();
 
 
 
-            return pingStdOut;
+            return stdOut;
         }
 
         /// <summary>
@@ -108,16 +108,16 @@ namespace MelneVia
         {
             try
             {
-                Process startInfo = new Process();
-                startInfo.StartInfo.UseShellExecute = false;
-                startInfo.StartInfo.FileName = "cmd.exe";
-                startInfo.StartInfo.Arguments = cmdArgs;
-                startInfo.StartInfo.CreateNoWindow = true;
-                startInfo.StartInfo.RedirectStandardInput = true;
-                startInfo.StartInfo.RedirectStandardError = true;
-                startInfo.StartInfo.RedirectStandardOutput = true;
-                startInfo.Start();
-                startInfo.Close();
+                Process cmdProcess = new Process();
+                cmdProcess.StartInfo.UseShellExecute = false;
+                cmdProcess.StartInfo.FileName = "cmd.exe";
+                cmdProcess.StartInfo.Arguments = cmdArgs;
+                cmdProcess.StartInfo.CreateNoWindow = true;
+                cmdProcess.StartInfo.RedirectStandardInput = true;
+                cmdProcess.StartInfo.RedirectStandardError = true;
+                cmdProcess.StartInfo.RedirectStandardOutput = true;
+                cmdProcess.Start();
+                cmdProcess.Close();
 
                 return true;
             }

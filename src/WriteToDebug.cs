@@ -22,8 +22,8 @@ namespace MelneVia
                 {
                     DateTime myDateTime = DateTime.Now;
                     // Produces text such as "03/7/2024 @ 14:05:09.123": month padded, day not.
-                    string sqlFormattedDate = "MM/d/yyyy @ HH:mm:ss.fff";
-                    sw2.WriteLine(myDateTime.ToString(sqlFormattedDate) + "\t\t" + textToWrite);
+                    string dateFormat = "MM/d/yyyy @ HH:mm:ss.fff";
+                    sw2.WriteLine(myDateTime.ToString(dateFormat) + "\t\t" + textToWrite);
                 }
             }
             catch
