@@ -20,7 +20,6 @@ namespace MelneVia
         public void verifyPdfKey()
         {
             EncryptDecrypt ed = new EncryptDecrypt();
-            string decryptValue = string.Empty;
             RegistryKey regKey = null;
             Boolean verify = false;
             if (Environment.Is64BitOperatingSystem)
@@ -40,13 +39,13 @@ namespace MelneVia
                 // A missing key or value throws NullReferenceException and goes to the catch.
                 // Values of 5 characters pass the first test but fail the > 5 test, so they are
                 // replaced.
-                checkString = regKey.GetValue("MSP_PDF").ToString().Length >= 5 ? checkString = regKey.GetValue("MSP_PDF").ToString() : "";
+                checkString = regKey.GetValue("MSP_PDF").ToString().Length >= 5 ? regKey.GetValue("MSP_PDF").ToString() : "";
                 if (checkString.Length > 5)
                 {
                     verify = true;
                 }
             }
-            catch (NullReferenceException ne)
+            catch (NullReferenceException)
             {
                 try
                 {
@@ -83,7 +82,6 @@ namespace MelneVia
         /// </summary>
         public void verifyKeysExist()
         {
-            string decryptValue = string.Empty;
 
             RegistryKey regKey = null;
             if (Environment.Is64BitOperatingSystem)
@@ -100,7 +98,7 @@ namespace MelneVia
                 // Read only to trigger the NullReferenceException when the key or value is absent.
                 string vKeyOnlyOne = regKey.GetValue("MSP_IMG_REPORT").ToString();
             }
-            catch (NullReferenceException ne)
+            catch (NullReferenceException)
             {
                 // Create Registry if not found and add the missing value
                 try {
@@ -161,7 +159,7 @@ namespace MelneVia
                 if (readValue != null)
                     return readValue;
             }
-            catch (NullReferenceException ne)
+            catch (NullReferenceException)
             {
                 readValue = "";
             }
@@ -174,18 +172,8 @@ namespace MelneVia
         /// </summary>
         public void setRegistryKeys(string regName, string regValue)
         {
-            // Update for 64 bit bug fix
-            if (Environment.Is64BitOperatingSystem)
-            {
-                RegistryKey regKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
-            }
-            else
-            {
-                RegistryKey regKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-            }
             try
             {
-
                 RegistryKey checkKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Wow6432Node");
                 checkKey.CreateSubKey(@"PelreRenPro_MSP\MSP_Server", RegistryKeyPermissionCheck.ReadWriteSubTree).SetValue(regName, regValue);
             }
