@@ -93,29 +93,16 @@ namespace MelneVia
             PdfWriter writer = PdfWriter.GetInstance(doc, output);
             doc.Open();
 
-            BaseColor GREEN_COLOR = new BaseColor(227, 108, 10);
             BaseColor BLUE_COLOR = new BaseColor(41, 81, 131);
-            BaseColor GREY_COLOR = new BaseColor(207, 204, 204);
-            BaseColor RED_COLOR = new BaseColor(255, 0, 0);
-            BaseColor ORANGE_COLOR = new BaseColor(255, 192, 0);
-            BaseColor YELLOW_COLOR = new BaseColor(255, 255, 0);
-            BaseColor GREEN_COLORB = new BaseColor(00, 176, 80);
             string FONT_STYLE = "Arial";
-            iTextSharp.text.Font headingSmallGREEN = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 15, iTextSharp.text.Font.BOLD, GREEN_COLOR);
-            iTextSharp.text.Font calloutGREEN = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 12, iTextSharp.text.Font.BOLDITALIC, GREEN_COLOR);
             iTextSharp.text.Font headerReport_Date = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 28, iTextSharp.text.Font.BOLD, iTextSharp.text.BaseColor.Black);
             iTextSharp.text.Font headerH1 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 20, iTextSharp.text.Font.BOLD, BLUE_COLOR);
-            iTextSharp.text.Font headerH2 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 11, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
-            iTextSharp.text.Font headerH3 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
             iTextSharp.text.Font copyText = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
             iTextSharp.text.Font copyTextR = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Red);
             iTextSharp.text.Font copyText2 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
             iTextSharp.text.Font copyText2C = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 8, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
-            iTextSharp.text.Font creditText = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.ITALIC, iTextSharp.text.BaseColor.Black);
-            iTextSharp.text.Font headerNorm = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 16, iTextSharp.text.Font.BOLD, iTextSharp.text.BaseColor.Black);
 
 
-            Paragraph headerH2_P = new Paragraph("\r\n", headerReport_Date);
             Paragraph title_text = new Paragraph("\r\n\r\n", headerReport_Date);
             title_text.Alignment = Element.ALIGN_CENTER;
             doc.Add(title_text);
@@ -239,12 +226,6 @@ namespace MelneVia
             doc.Add(header);
             doc.NewPage();
             /* --------------------------------------- */
-
-
-            /* ELEMENT: Start of Page */
-            PdfPTable outerTable = new PdfPTable(1);
-            PdfPCell outerCell = new PdfPCell();
-            PdfPTable copyTextTable = new PdfPTable(1);
 
             writeToDocument("\r\nAsset Inventory\r\n", headerH1, false);
             writeToDocument("\r\n" + g.companyName() + "’s Automated HIPAA IT Security Compliance Module generates an Asset inventory Report to track and maintain all forms of media that house electronic protected health information (ePHI). " +
@@ -375,43 +356,20 @@ namespace MelneVia
         /// <summary>
         /// Wraps text in a one-column borderless table so that it flows like a paragraph. With
         /// indent set, an empty row is written before the text. Without it, the text sits in a
-        /// table 90% of the page width, aligned left. Only the text and textType arguments affect
-        /// the output. The fonts built here are not used.
+        /// table 90% of the page width, aligned left.
         /// </summary>
         private void writeToDocument(string text, iTextSharp.text.Font textType, bool indent)
         {
-            BaseColor GREEN_COLOR = new BaseColor(227, 108, 10);
-            BaseColor BLUE_COLOR = new BaseColor(41, 81, 131);
-            BaseColor GREY_COLOR = new BaseColor(207, 204, 204);
-            BaseColor RED_COLOR = new BaseColor(255, 0, 0);
-            BaseColor ORANGE_COLOR = new BaseColor(255, 192, 0);
-            BaseColor YELLOW_COLOR = new BaseColor(255, 255, 0);
-            BaseColor GREEN_COLORB = new BaseColor(00, 176, 80);
-            string FONT_STYLE = "Arial";
-            iTextSharp.text.Font headingSmallGREEN = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 15, iTextSharp.text.Font.BOLD, GREEN_COLOR);
-            iTextSharp.text.Font calloutGREEN = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 12, iTextSharp.text.Font.BOLDITALIC, GREEN_COLOR);
-            iTextSharp.text.Font headerReport = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 28, iTextSharp.text.Font.BOLD, iTextSharp.text.BaseColor.Black);
-            iTextSharp.text.Font headerH1 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 20, iTextSharp.text.Font.BOLD, BLUE_COLOR);
-            iTextSharp.text.Font headerH2 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 11, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
-            iTextSharp.text.Font headerH3 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
-            iTextSharp.text.Font copyText = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
-            iTextSharp.text.Font copyText2 = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
-            iTextSharp.text.Font copyText2C = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 8, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
-            iTextSharp.text.Font creditText = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 10, iTextSharp.text.Font.ITALIC, iTextSharp.text.BaseColor.Black);
-            iTextSharp.text.Font headerNorm = iTextSharp.text.FontFactory.GetFont(FONT_STYLE, 16, iTextSharp.text.Font.BOLD, iTextSharp.text.BaseColor.Black);
-
             if (indent)
             {
                 PdfPTable outerTable = new PdfPTable(1);
-                PdfPCell outerCell = new PdfPCell();
-                PdfPCell indentedCell = new PdfPCell();
 
-                outerCell = new PdfPCell(new Phrase(" "));
+                PdfPCell outerCell = new PdfPCell(new Phrase(" "));
                 outerCell.Colspan = 4;
                 outerCell.Border = 0;
                 outerTable.AddCell(outerCell);
 
-                indentedCell = new PdfPCell(new Phrase(text, textType));
+                PdfPCell indentedCell = new PdfPCell(new Phrase(text, textType));
                 indentedCell.Colspan = 1;
                 indentedCell.Border = 0;
                 outerTable.AddCell(indentedCell);
@@ -420,12 +378,9 @@ namespace MelneVia
             else
             {
                 PdfPTable outerTable = new PdfPTable(1);
-                PdfPCell outerCell = new PdfPCell();
-                outerTable = new PdfPTable(1);
                 iTextSharp.text.Paragraph outer_paragraph = new Paragraph(text, textType);
 
-                outerTable = new PdfPTable(1);
-                outerCell = new PdfPCell(outer_paragraph);
+                PdfPCell outerCell = new PdfPCell(outer_paragraph);
                 outerCell.BorderWidth = 0;
                 outerTable.WidthPercentage = 90f;
                 outerTable.HorizontalAlignment = Element.ALIGN_LEFT;

@@ -509,13 +509,10 @@ namespace MelneVia
             Font heading_Level1b = FontFactory.GetFont(lang_FontName, 12, Font.BOLDITALIC, headerColor);
             Font contentTextLevel1_Title = FontFactory.GetFont(lang_FontName, 28, Font.BOLD, BaseColor.Black);
             Font contentTextLevel1_SubTitle = FontFactory.GetFont(lang_FontName, 20, Font.BOLD, seconarydHeaderColor);
-            Font contentTextLevel1 = FontFactory.GetFont(lang_FontName, 11, Font.NORMAL, BaseColor.Black);
-            Font contentTextLevel1b = FontFactory.GetFont(lang_FontName, 10, Font.NORMAL, BaseColor.Black);
             Font contentTextLevel1c = FontFactory.GetFont(lang_FontName, 10, Font.NORMAL, BaseColor.Black);
             Font contentTextLevel1d = FontFactory.GetFont(lang_FontName, 9, Font.NORMAL, BaseColor.Black);
             Font contentTextLevel1e = FontFactory.GetFont(lang_FontName, 8, Font.NORMAL, BaseColor.Black);
             Font contentTableHeading = FontFactory.GetFont(lang_FontName, 10, Font.ITALIC, BaseColor.Black);
-            Font contentFindingsTitle = FontFactory.GetFont(lang_FontName, 16, Font.BOLD, BaseColor.Black);
 
             //Create paragraphs to fill the contents
             Paragraph newLine = new Paragraph("\r\n", contentTextLevel1_Title);

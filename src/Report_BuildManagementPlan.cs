@@ -40,12 +40,9 @@ namespace MelneVia
             doc.Open();
 
             Font fontCoverTitle = FontFactory.GetFont("Calibri", 28, Font.BOLD, BaseColor.Black);
-            Font fontHeading1 = FontFactory.GetFont("Calibri", 18, Font.BOLD, BaseColor.Black);
-            Font fontHeading2 = FontFactory.GetFont("Calibri", 11, Font.NORMAL, BaseColor.Black);
             Font fontReg = FontFactory.GetFont("Calibri", 10, Font.NORMAL, BaseColor.Black);
             Font fontRegBold = FontFactory.GetFont("Calibri", 9, Font.BOLD, BaseColor.Black);
             Font fontReg2 = FontFactory.GetFont("Calibri", 8, Font.NORMAL, BaseColor.Black);
-            Font fontTiny = FontFactory.GetFont("Calibri", 16, Font.BOLD, BaseColor.Black);
             Font fontTiny2 = FontFactory.GetFont("Calibri", 8, Font.NORMAL, BaseColor.Black);
 
 
@@ -57,9 +54,6 @@ namespace MelneVia
             BaseColor basColYellow = new BaseColor(255, 255, 0);
             BaseColor basColGreen = new BaseColor(0, 176, 80);
 
-            DateTime currentTimeStamp = DateTime.Now;
-            string reportTimeStampFormat = "MMM ddd d HH:mm yyyy";
-            string reportTimeStamp2 = currentTimeStamp.ToString(reportTimeStampFormat);
             // Each list starts with ":," so a real id can never match at index 0. That lets the
             // checks below use "> 0" to mean "found".
             string fromHostAssessVeryHigh = ":, user_password_not_set_to_expire: wifi_not_secure: missing_miscrosoft_patches: PasswordComplexity: backup_not_encrypted: email_encryption_in_use: shared_username_password: unsupported_OS: missing_apps_patch: server_unencrypted: antimalware_not_found: antimalware_not_on: antimalware_not_uptodate: server_unencrypted: Browser_Out_Of_Date: MSP_CREDIT_PAY: ";
@@ -408,7 +402,6 @@ namespace MelneVia
             headerTitleCell17.BackgroundColor = basColBlue;
             headerTitleCell17.HorizontalAlignment = Element.ALIGN_CENTER;
             table.AddCell(headerTitleCell17);
-            PdfPCell firstCell = new PdfPCell();
             // The ids come out in bucket order, which is the order the findings are listed in this
             // table.
             string[] assessIDArray = assessedArrayVeryHigh.Split('|');
