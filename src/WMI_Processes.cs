@@ -308,31 +308,31 @@ namespace MelneVia
                                 ManagementObjectSearcher q1 = new ManagementObjectSearcher(setScopeSVC, querySVC);
                                 returnXML = returnXML + "\t<AntiVirus>\r\n";
                                 ManagementObjectCollection moc1 = q1.Get();
-                                string[] tString = { "displayName", "instanceGuid", "pathToSignedProductExe", "productState" };
+                                string[] antiVirusArgs = { "displayName", "instanceGuid", "pathToSignedProductExe", "productState" };
 
                                 foreach (ManagementObject mo1 in moc1)
                                 {
                                     returnXML = returnXML + "\t\t<l_AntiVirus>\r\n";
-                                    foreach (string wString in tString)
+                                    foreach (string antiVirusArg in antiVirusArgs)
                                     {
                                         // Null Check
-                                        if (mo1[wString] != null)
+                                        if (mo1[antiVirusArg] != null)
                                         {
                                             // productState values of six or more decimal digits
                                             // are written as hex, e.g. 397568 becomes "61100".
                                             // Shorter values stay decimal.
-                                            if ((wString == "productState") && (mo1[wString].ToString().Length >= 6))
+                                            if ((antiVirusArg == "productState") && (mo1[antiVirusArg].ToString().Length >= 6))
                                             {
-                                                returnXML = returnXML + "\t\t\t<" + wString + ">" + String.Format("{0:x2}", Convert.ToUInt32(mo1[wString].ToString())) + "</" + wString + ">\r\n";
+                                                returnXML = returnXML + "\t\t\t<" + antiVirusArg + ">" + String.Format("{0:x2}", Convert.ToUInt32(mo1[antiVirusArg].ToString())) + "</" + antiVirusArg + ">\r\n";
                                             }
                                             else
                                             {
-                                                returnXML = returnXML + "\t\t\t<" + wString + "><![CDATA[" + mo1[wString] + "]]></" + wString + ">\r\n";
+                                                returnXML = returnXML + "\t\t\t<" + antiVirusArg + "><![CDATA[" + mo1[antiVirusArg] + "]]></" + antiVirusArg + ">\r\n";
                                             }
                                         }
                                         else
                                         {
-                                            returnXML = returnXML + "\t\t\t<" + wString + ">NA</" + wString + ">\r\n";
+                                            returnXML = returnXML + "\t\t\t<" + antiVirusArg + ">NA</" + antiVirusArg + ">\r\n";
                                         }
                                     }
                                     returnXML = returnXML + "\t\t</l_AntiVirus>\r\n";
