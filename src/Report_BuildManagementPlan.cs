@@ -141,10 +141,10 @@ namespace MelneVia
             // The registry value is split after its first 5 characters and the next 4 are kept, so
             // "_Landscape" is inserted before them. For example, "cover.png" becomes
             // "cover_Landscape.png". The value must be at least 9 characters long.
-            string imgReplf = imgRep.Substring(0, 5);
-            string imgReprt = imgRep.Substring(5, 4);
-            string imgReplfrt = imgReplf + "_Landscape" + imgReprt;
-            Image mainReportImg2 = Image.GetInstance(logDirectory + "\\" + "Settings\\" + "MSP_Img\\cover\\" + imgReplfrt);
+            string imgRepLeft = imgRep.Substring(0, 5);
+            string imgRepRight = imgRep.Substring(5, 4);
+            string imgRepLandscape = imgRepLeft + "_Landscape" + imgRepRight;
+            Image mainReportImg2 = Image.GetInstance(logDirectory + "\\" + "Settings\\" + "MSP_Img\\cover\\" + imgRepLandscape);
             mainReportImg2.Alignment = Element.ALIGN_CENTER;
             doc.Add(mainReportImg2);
 
