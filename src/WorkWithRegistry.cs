@@ -47,31 +47,13 @@ namespace MelneVia
             }
             catch (NullReferenceException)
             {
-                try
-                {
-                    RegistryKey PelreRenKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Wow6432Node");
-                    // After this write, verify is still false, so the block below writes a second
-                    // random value, and that second value is the one kept.
-                    PelreRenKey.CreateSubKey(@"PelreRenPro_MSP\MSP_Server", RegistryKeyPermissionCheck.ReadWriteSubTree).SetValue("MSP_PDF", ed.Encrypt(RandomPassword.Generate(8, 10)));
-                }
-                catch
-                {
-                    runAsAdmin.ShowDialog();
-                    Process.GetCurrentProcess().Kill();
-                }
+                // After this write, verify is still false, so the block below writes a second
+                // random value, and that second value is the one kept.
+                setRegistryKeys("MSP_PDF", ed.Encrypt(RandomPassword.Generate(8, 10)));
             }
             if (!verify)
             {
-                try
-                {
-                    RegistryKey PelreRenKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Wow6432Node");
-                    PelreRenKey.CreateSubKey(@"PelreRenPro_MSP\MSP_Server", RegistryKeyPermissionCheck.ReadWriteSubTree).SetValue("MSP_PDF", ed.Encrypt(RandomPassword.Generate(8, 10)));
-                }
-                catch
-                {
-                    runAsAdmin.ShowDialog();
-                    Process.GetCurrentProcess().Kill();
-                }
+                setRegistryKeys("MSP_PDF", ed.Encrypt(RandomPassword.Generate(8, 10)));
             }
 
         }
